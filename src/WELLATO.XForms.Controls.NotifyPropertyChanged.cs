@@ -1,6 +1,7 @@
 namespace WELLATO.XForms.Controls
 {
     using System.ComponentModel;
+    using System.Runtime.CompilerServices;
 
     public class NotifyPropertyChanged : INotifyPropertyChanged
     {
@@ -9,7 +10,7 @@ namespace WELLATO.XForms.Controls
         /// <summary>
         /// Raises nothing when there are no subscribers.
         /// </summary>
-        protected void OnPropertyChanged(string name)
+        protected void OnPropertyChanged([CallerMemberName] string name = null)
         {
             if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(name));
         }
