@@ -20,6 +20,8 @@ namespace WELLATO.XForms.Controls
         public ListView()
         {
             ItemTapped += OnItemTapped;
+            // The platform reports scrolls through the base ListView's Scrolled event.
+            base.Scrolled += (s, e) => ScrollOffset = new Point(e.ScrollX, e.ScrollY);
             _items = new ObservableCollection<object>();
         }
 
