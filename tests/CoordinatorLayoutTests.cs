@@ -12,12 +12,13 @@ namespace WELLATO.XForms.Controls.Tests
 {
     public class CoordinatorLayoutTests
     {
-        readonly ListView _list = new ListView();
+        readonly ListView _list;
         readonly CoordinatorLayout _layout;
 
         public CoordinatorLayoutTests()
         {
             PlatformStandIn.Init();
+            _list = new ListView();
             _layout = new CoordinatorLayout
             {
                 ScrollableView = _list,
