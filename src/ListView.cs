@@ -14,7 +14,7 @@ namespace WELLATO.XForms.Controls
     /// </summary>
     public class ListView : Xamarin.Forms.ListView, ICoordinatableView
     {
-        readonly ObservableCollection<object> _items;
+        ObservableCollection<object> _items;
         Point _scrollOffset;
 
         public ListView()
@@ -63,9 +63,19 @@ namespace WELLATO.XForms.Controls
             }
         }
 
+        /// <summary>
+        /// Without an ItemTemplate, parent rows come from ParentItemTemplate and child rows from
+        /// ChildItemTemplate.
+        /// </summary>
+        protected override Cell CreateDefault(object item)
+        {
+            var template = item is ParentListItem ? ParentItemTemplate : item is ChildListItem ? ChildItemTemplate : null;
+            return template?.CreateContent() as Cell ?? base.CreateDefault(item);
+        }
+
         void OnItemsSourceChanged(IEnumerable source)
         {
-            ItemsSource = ConvertItemsSource(source);
+            ItemsSource = _items = ConvertItemsSource(source);
         }
 
         /// <summary>

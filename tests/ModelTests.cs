@@ -4,19 +4,19 @@ using Xunit;
 
 namespace WELLATO.XForms.Controls.Tests
 {
+    class Parent : ParentListItem
+    {
+        public int Taps;
+
+        protected override void OnTapped() => Taps++;
+    }
+
+    class Child : ChildListItem
+    {
+    }
+
     public class ModelTests
     {
-        class Parent : ParentListItem
-        {
-            public int Taps;
-
-            protected override void OnTapped() => Taps++;
-        }
-
-        class Child : ChildListItem
-        {
-        }
-
         [Fact]
         public void SettingChildrenSetsHasChildAndIsExpanded()
         {
