@@ -60,8 +60,8 @@ namespace WELLATO.XForms.Controls
             _scrollableView = ScrollableView as View;
             if (_scrollableView == null) throw new NotSupportedException("ScrollableView must be set");
             // Display takes over the list's Header for the generated header stack, so an existing
-            // one is rejected.
-            if (ScrollableView.Header != null) throw new NotSupportedException("ScrollableView's Header could not be set");
+            // one other than that stack is rejected.
+            if (ScrollableView.Header != null && ScrollableView.Header != _headerLayout) throw new NotSupportedException("ScrollableView's Header could not be set");
 
             Display();
         }
@@ -168,8 +168,8 @@ namespace WELLATO.XForms.Controls
             if (RefreshingView != null)
             {
                 // The requested height is kept as the expand target, and the view starts collapsed
-                // at 0.
-                _refreshingViewHeight = RefreshingView.HeightRequest;
+                // at 0. A repeated parent change keeps the target read the first time.
+                if (_refreshingViewHeight < 0) _refreshingViewHeight = RefreshingView.HeightRequest;
                 RefreshingView.HeightRequest = 0;
                 _headerLayout.Children.Add(RefreshingView);
             }

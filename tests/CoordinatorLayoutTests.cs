@@ -61,6 +61,9 @@ namespace WELLATO.XForms.Controls.Tests
         [Fact]
         public void IsRefreshingExpandsRefreshingViewAndCollapsesItTwoSecondsAfter()
         {
+            var page = new ContentPage { Content = _layout };
+            // Moving the layout to another page parents it a second time.
+            page.Content = null;
             PlatformStandIn.Render(new ContentPage { Content = _layout }, 400, 800);
             var refreshingView = _layout.RefreshingView;
             Assert.Equal(0, refreshingView.HeightRequest);
