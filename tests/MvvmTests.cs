@@ -83,6 +83,11 @@ namespace WELLATO.XForms.Controls.Tests
             var values = new List<string>();
             foreach (var value in dictionary) values.Add(value);
             Assert.Equal(new[] { "one", "two" }, values);
+
+            IDictionary<string, string> pairs = dictionary;
+            Assert.Equal(3, pairs.Count);
+            pairs.Clear();
+            Assert.False(pairs.ContainsKey("1"));
         }
     }
 }

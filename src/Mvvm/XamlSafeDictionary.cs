@@ -62,6 +62,21 @@ namespace WELLATO.XForms.Controls.Mvvm
 
         public bool IsReadOnly => _dictionary.IsReadOnly;
 
+        /// <summary>
+        /// Through the dictionary interface Count is the number of pairs; the class's own Count
+        /// stays the list's.
+        /// </summary>
+        int ICollection<KeyValuePair<string, TValue>>.Count => _dictionary.Count;
+
+        /// <summary>
+        /// Empties both the list and the pairs.
+        /// </summary>
+        public new void Clear()
+        {
+            base.Clear();
+            _dictionary.Clear();
+        }
+
         public void Add(string key, TValue value) => _dictionary.Add(key, value);
 
         public void Add(KeyValuePair<string, TValue> item) => _dictionary.Add(item);
