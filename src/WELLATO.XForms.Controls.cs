@@ -218,6 +218,8 @@ namespace WELLATO.XForms.Controls
             {
                 // Keeps the indicator visible for two seconds after refreshing ends.
                 await Task.Delay(2000);
+                // Refreshing that started again within the delay keeps the view expanded.
+                if (IsRefreshing) return;
 
                 var collapseAnim = new Animation(val => RefreshingView.HeightRequest = val, _refreshingViewHeight, 0, Easing.Linear);
                 collapseAnim.Commit(this, "collapseAnim", rate: 16, length: 250);
