@@ -24,7 +24,7 @@ namespace WELLATO.XForms.Controls
                 var layout = bindable as CoordinatorLayout;
 
                 // True expands the refreshing view; false schedules its collapse.
-                if (bool.Parse(newValue.ToString()))
+                if ((bool)newValue)
                     layout.StartRefreshing();
                 else
                     layout.FinishRefreshing();
@@ -150,13 +150,13 @@ namespace WELLATO.XForms.Controls
                 if (_stickyHeader != null && _stickyHeader.IsVisible != visible)
                 {
                     _stickyHeader.IsVisible = visible;
-                    if (visible && _stickyHeader is Layout) (_stickyHeader as Layout).ForceLayout();
+                    if (visible && _stickyHeader is Layout stickyLayout) stickyLayout.ForceLayout();
                 }
 
                 if (_collapsedHeader != null && _collapsedHeader.IsVisible != visible)
                 {
                     _collapsedHeader.IsVisible = visible;
-                    if (visible && _collapsedHeader is Layout) (_collapsedHeader as Layout).ForceLayout();
+                    if (visible && _collapsedHeader is Layout collapsedLayout) collapsedLayout.ForceLayout();
                 }
             }
         }

@@ -91,9 +91,9 @@ namespace WELLATO.XForms.Controls
                 foreach (var item in source)
                 {
                     listItems.Add(item);
-                    if (item is ParentListItem)
+                    if (item is ParentListItem parentItem)
                     {
-                        var children = (item as ParentListItem).Children;
+                        var children = parentItem.Children;
                         if (children != null) listItems.AddRange(children);
                     }
                 }
